@@ -254,9 +254,9 @@ namespace LaunchNotebook
             {
                 _currentState = value;
 
-                // Once conversion is complete, the default target follows the mode: Notebook when
-                // printing directly, Board otherwise.
-                if ((_currentState & PrintToBoardState.FileConversionComplete) != 0)
+                // Once conversion is complete, a target not chosen yet follows the mode: Notebook
+                // when printing directly, Board otherwise.
+                if ((_currentState & PrintToBoardState.FileConversionComplete) != 0 && _selectedTarget == ShareTarget.None)
                 {
                     if (DirectToNB) 
                     {
