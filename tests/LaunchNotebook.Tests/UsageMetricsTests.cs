@@ -82,7 +82,7 @@ namespace LaunchNotebook.Tests
         }
 
         [Fact]
-        public void LogEventPostsTheEventAsJsonToTheMetricsHost()
+        public async Task LogEventPostsTheEventAsJsonToTheMetricsHost()
         {
             X509Certificate2 certificate = MakeCertificate();
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -97,7 +97,7 @@ namespace LaunchNotebook.Tests
                 {
                     new UTLight().LogEvent(Event);
 
-                    Assert.True(received.Wait(TimeSpan.FromSeconds(10)), "no request reached the metrics host");
+                    Assert.Same(received, await Task.WhenAny(received, Task.Delay(TimeSpan.FromSeconds(10))));
                 }
                 finally
                 {
@@ -107,7 +107,7 @@ namespace LaunchNotebook.Tests
                 }
             }
 
-            string request = received.Result;
+            string request = await received;
             Assert.StartsWith("POST /v2/event/prod HTTP/1.1\r\n", request);
             Assert.Contains("Content-Type: application/json\r\n", request);
             Assert.EndsWith("\r\n\r\n[{\"category\":\"thirdparty\",\"componentId\":\"notebook\"," +
