@@ -473,6 +473,7 @@ namespace LaunchNotebook
                 // Blocks until the converter exits. Its exit code is not checked; callers look for
                 // the output file instead.
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (Exception ex)
             {
@@ -531,8 +532,8 @@ namespace LaunchNotebook
             return null;
         }
         /// <summary>
-        /// Returns null when XPSFile is empty. Otherwise it returns the temp path, even when an
-        /// earlier check logged a failure.
+        /// Returns null when XPSFile is empty, no temp name could be reserved or the output file is
+        /// missing; otherwise the temp path.
         /// </summary>
         public string ConvertXPSToNotebook()
         {
@@ -545,7 +546,7 @@ namespace LaunchNotebook
                 if (tempFile == null)
                 {
                     Trace.WriteLine("Create temp filename failed");
-                    notebookFile = null;
+                    return null;
                 }
 
                 // always pass the one-image param
@@ -554,7 +555,7 @@ namespace LaunchNotebook
                 if (!File.Exists(tempFile))
                 {
                     Trace.TraceError("Output file was not generated");
-                    notebookFile = null;
+                    return null;
                 }
 
                 notebookFile = tempFile;        // let it rip

@@ -109,6 +109,7 @@ namespace LaunchNotebook
             {
                 languageId = 1033; //English (US)
             }
+            reg?.Dispose();
 
             //There is no LCID for Chinese (Macao SAR) so use Chinese (Hong Kong SAR) instead
             //Because of this, if a customer is using a Macao MUI the reg entry's LCID will be 16442,
@@ -316,7 +317,9 @@ namespace LaunchNotebook
                     {
                         languagesBasePath = pathValue as string;
                     }
+                    languageSetupKey.Dispose();
                 }
+                languageManagerKey.Dispose();
             }
 
             if (null != languagesBasePath)
