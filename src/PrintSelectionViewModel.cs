@@ -446,14 +446,12 @@ namespace LaunchNotebook
             string setting = asImage ? "-AsOneImage" : "-AsAnnotation";
             string arguments = $"\"{xpsFile}\" \"{outputFile}\" {setting}";
 
-            string argDbg = "arguments are: " + arguments;
-
             // the XPSFileConverter program's location is ALWAYS relative to the SMART Notebook install folder
 
             string toolPath = CommonFunctions.GetPathForExecutable("XPSFileConverter.exe");
             string runDir = Path.GetDirectoryName(toolPath);
 
-            Trace.WriteLine(argDbg);
+            Trace.WriteLine("arguments are: " + arguments);
             Trace.WriteLine("FileCOnverterPath" + toolPath);
 
             ProcessStartInfo pInfo = new ProcessStartInfo(toolPath);
@@ -537,8 +535,6 @@ namespace LaunchNotebook
         /// </summary>
         public string ConvertXPSToNotebook()
         {
-            string notebookFile = null;
-
             if (XPSFile != null && XPSFile.Length > 0)
             {
                 Trace.WriteLine("XPSFileExists? " + File.Exists(XPSFile)); 
@@ -558,10 +554,10 @@ namespace LaunchNotebook
                     return null;
                 }
 
-                notebookFile = tempFile;        // let it rip
+                return tempFile;        // let it rip
             }
 
-            return notebookFile;
+            return null;
         }
 
         public async Task<bool> OpenInNotebook()
@@ -675,18 +671,13 @@ namespace LaunchNotebook
             {
                 string thumbnail = "";
 
-                var target = shareTarget;
-
                 // Sharing has to start on the UI thread, because it shows dialogs owned by the
                 // window. The outer await gets the inner task and the second await gets its
                 // result.
                 return await await _dispatcher.InvokeAsync(async () =>
                 {
                     ((MainWindow)System.Windows.Application.Current.MainWindow).Visibility = System.Windows.Visibility.Hidden;
-                    bool shared = false;
-                    bool sharedWithPrompt = false;
-                    Tuple<bool, bool> result = new Tuple<bool, bool>(shared, sharedWithPrompt);
-                    result = await _sharingServices.ShareToBoardWithTargetAsync(_notebookFile, thumbnail, target);
+                    Tuple<bool, bool> result = await _sharingServices.ShareToBoardWithTargetAsync(_notebookFile, thumbnail, shareTarget);
                     // Treated as done when the file was shared, or when no prompt was involved.
                     // Only a prompt that ended without sharing counts as failure.
                     return result.Item1 || !result.Item2;
