@@ -34,7 +34,7 @@ namespace LaunchNotebook
                 this.Visibility = Visibility.Visible;
             }
 
-            _viewModel = (PrintSelectionViewModel)DataContext;
+            _viewModel = viewModel;
             this.Closing += OnWindowClosing;
             Title = StringConstants.STR_SMART_Send_To_SMART_Cloud;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;

@@ -626,7 +626,7 @@ namespace LaunchNotebook
                 _dispatcher.Invoke(() =>
                 {
                     CurrentState = CurrentState & ~PrintToBoardState.TargetSelected & ~PrintToBoardState.SharingStarted | PrintToBoardState.SelectingTarget;
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).Visibility = System.Windows.Visibility.Visible;
+                    System.Windows.Application.Current.MainWindow.Visibility = System.Windows.Visibility.Visible;
                 });
             }
 
@@ -650,7 +650,7 @@ namespace LaunchNotebook
                 _dispatcher.Invoke(() =>
                 {
                     CurrentState = CurrentState & ~PrintToBoardState.TargetSelected & ~PrintToBoardState.SharingStarted | PrintToBoardState.SelectingTarget;
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).Visibility = System.Windows.Visibility.Visible;
+                    System.Windows.Application.Current.MainWindow.Visibility = System.Windows.Visibility.Visible;
                 });
             }
 
@@ -676,7 +676,7 @@ namespace LaunchNotebook
                 // result.
                 return await await _dispatcher.InvokeAsync(async () =>
                 {
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).Visibility = System.Windows.Visibility.Hidden;
+                    System.Windows.Application.Current.MainWindow.Visibility = System.Windows.Visibility.Hidden;
                     Tuple<bool, bool> result = await _sharingServices.ShareToBoardWithTargetAsync(_notebookFile, thumbnail, shareTarget);
                     // Treated as done when the file was shared, or when no prompt was involved.
                     // Only a prompt that ended without sharing counts as failure.
@@ -702,11 +702,9 @@ namespace LaunchNotebook
             {
                 await await _dispatcher.InvokeAsync(async () =>
                 {
-                    // Drop topmost so that the sign-in window can be shown on top.
-                    MainWindow window = ((MainWindow)System.Windows.Application.Current.MainWindow);
                     // Topmost is dropped so the sign-in window can appear above this one. It is
                     // not restored later.
-                    window.Topmost = false;
+                    System.Windows.Application.Current.MainWindow.Topmost = false;
                     taskCompletetionSource = new TaskCompletionSource<bool>();
                     object context = new object();
                     _loginServices.SignInAsynchronous(context, UserDetailsChanged, "check_entitlement");
